@@ -150,6 +150,8 @@ namespace JALMEZA.Gaming
                 Scores.AppID = AppID;
             if (DeviceID != null)
                 Scores.DeviceID = DeviceID;
+            else if (Scores.DeviceID == string.Empty)
+                Scores.DeviceID = Guid.NewGuid().ToString();
 
             Initialised = Scores.AppID != null && Scores.AppID != string.Empty && Scores.DeviceID != null && Scores.DeviceID != string.Empty;
 
@@ -241,7 +243,7 @@ namespace JALMEZA.Gaming
         /// <param name="Scores">Player's score</param>
         public static void SubmitAsync(string Nickname, uint Scores)
         {
-            SubmitAsync(Nickname, Scores, new RecordID[] { new RecordID(DeviceID, RecordIDTypes.DeviceID) });
+            SubmitAsync(Nickname, Scores, new RecordID[] { });
         }
 
         /// <summary>
