@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 using static JALMEZA.Gaming.Scores;
@@ -172,6 +176,64 @@ namespace JALMEZA.Gaming.Tests
             finally
             {
                 WebRequest.DefaultWebProxy = Proxy;
+            }
+        }
+
+        [Fact]
+        public void ServiceFailing_EmptyResults_ConnectionsReleased()
+        {
+            IWebProxy Proxy = WebRequest.DefaultWebProxy;
+            TcpListener Listener = new TcpListener(IPAddress.Loopback, 0);
+            Listener.Start();
+            int Connections = 0;
+            Task.Run(() =>
+            {
+                while (true)
+                {
+                    TcpClient Client = Listener.AcceptTcpClient();
+                    Interlocked.Increment(ref Connections);
+                    Task.Run(() =>
+                    {
+                        AnswerFailed(Client);
+                        Interlocked.Decrement(ref Connections);
+                    });
+                }
+            });
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)Listener.LocalEndpoint).Port);
+            try
+            {
+                Scores.Initialise("failing", "device");
+
+                Assert.False(Scores.Submit("Ann", 100).Successed);
+                Assert.Empty(Scores.RequestByType(RecordIDTypes.All));
+                Assert.Equal(0u, Scores.RequestRank(100));
+                Assert.True(SpinWait.SpinUntil(() => Connections <= 1, Timeout));
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = Proxy;
+                Listener.Stop();
+            }
+        }
+
+        /// <summary>
+        /// Answers every request on a connection with 500 and a body, as a failing service does, until the client closes it
+        /// </summary>
+        private static void AnswerFailed(TcpClient Client)
+        {
+            using StreamReader Reader = new StreamReader(Client.GetStream());
+            byte[] Answer = Encoding.ASCII.GetBytes("HTTP/1.1 500 Internal Server Error\r\nContent-Length: 5\r\n\r\nerror");
+            string Line;
+            int Length = 0;
+            while ((Line = Reader.ReadLine()) != null)
+            {
+                if (Line.StartsWith("Content-Length: "))
+                    Length = int.Parse(Line.Substring(16));
+                else if (Line == string.Empty)
+                {
+                    Reader.ReadBlock(new char[Length], 0, Length);
+                    Client.GetStream().Write(Answer, 0, Answer.Length);
+                }
             }
         }
     }

@@ -532,6 +532,8 @@ namespace JALMEZA.Gaming
 
                     return resp;
                 }
+
+                Response.Close();
             }
             catch (WebException)
             {
