@@ -402,12 +402,12 @@ namespace JALMEZA.Gaming
         /// <param name="Sort">Specifies sorty algorithm</param>
         public static void RequestRankASync(uint Score, OrderTypes Sort = OrderTypes.Highest)
         {
-            Thread SubmitThread = new Thread(RequestRankASyncThread);
-            SubmitThread.Start(new object[] { Score, Sort });
+            Thread RankThread = new Thread(RequestRankASyncThread);
+            RankThread.Start(new object[] { Score, Sort });
         }
 
         /// <summary>
-        /// Worker thread for SendASync
+        /// Worker thread for SubmitAsync
         /// </summary>
         /// <param name="data"></param>
         private static void SubmitASyncThread(object data)
