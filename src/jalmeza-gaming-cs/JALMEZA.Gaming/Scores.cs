@@ -198,12 +198,12 @@ namespace JALMEZA.Gaming
             Params["score"] = Score;
             Params["cmd"] = "send";
 
-            string TypesStr = ((byte)RecordIDTypes.DeviceID).ToString() + "|" + DeviceID;
+            string IDsStr = ((byte)RecordIDTypes.DeviceID).ToString() + "|" + DeviceID;
 
             for (int i = 0; i < IDs.Length; i++)
-                TypesStr += "," + (byte)IDs[i].Type + "|" + IDs[i].Value;
+                IDsStr += "," + (byte)IDs[i].Type + "|" + IDs[i].Value;
 
-            Params["IDs"] = TypesStr;
+            Params["IDs"] = IDsStr;
 
             string resp = RequestHttp(Params);
 
@@ -277,15 +277,15 @@ namespace JALMEZA.Gaming
             Params["NOR"] = NoOfRecords;
             Params["sort"] = (byte)Sort;
 
-            string TypesStr = "";
+            string IDsStr = "";
 
             for (int i = 0; i < IDs.Length; i++)
-                TypesStr += "," + (byte)IDs[i].Type + "|" + IDs[i].Value;
+                IDsStr += "," + (byte)IDs[i].Type + "|" + IDs[i].Value;
 
-            if (TypesStr.Length > 1)
-                TypesStr = TypesStr.Substring(1);
+            if (IDsStr.Length > 1)
+                IDsStr = IDsStr.Substring(1);
 
-            Params["IDs"] = TypesStr;
+            Params["IDs"] = IDsStr;
 
             return Request(Params);
         }
@@ -360,15 +360,15 @@ namespace JALMEZA.Gaming
             Params["NOR"] = NoOfRecords;
             Params["sort"] = (byte)Sort;
 
-            string TypesStr = "";
+            string IDsStr = "";
 
             for (int i = 0; i < IDs.Length; i++)
-                TypesStr += "," + (byte)IDs[i].Type + "|" + IDs[i].Value;
+                IDsStr += "," + (byte)IDs[i].Type + "|" + IDs[i].Value;
 
-            if (TypesStr.Length > 1)
-                TypesStr = TypesStr.Substring(1);
+            if (IDsStr.Length > 1)
+                IDsStr = IDsStr.Substring(1);
 
-            Params["IDs"] = TypesStr;
+            Params["IDs"] = IDsStr;
 
             Thread RequestThread = new Thread(RequestASyncThread);
             RequestThread.Start(Params);
