@@ -14,7 +14,7 @@ using Record = JALMEZA.Gaming.Scores.Record;
 namespace JALMEZA.Gaming.Tests
 {
     /// <summary>
-    /// Each job of Scores as a game calls it, against the stand-in; one class, so they run one at a time,
+    /// Each use of Scores as a game calls it, against the stand-in; one class, so they run one at a time,
     /// each under its own app ID
     /// </summary>
     public class ScoresTests : IClassFixture<ScoreboardFixture>
